@@ -191,6 +191,7 @@ public class GameControllerScript : MonoBehaviour
                 AudioListener.volume = 1.0f;
             }
             AudioListener.volume = 0.0f;
+            BgMusic();
             instPlayer(controllersNumbers[controllerCounter]);
 
             if (rcc_CarControllerV3 != null)
@@ -821,6 +822,23 @@ public class GameControllerScript : MonoBehaviour
 
     }
     /// <summary>
+    /// Takes the star images (the children of starsLevelClearCanvas) and shows as many as the
+    /// cleared level earns. Nothing takes a star away, so every level earns all of them.
+    /// </summary>
+    void starsCalculate()
+    {
+        starsLevelClearCanvasArray = new Transform[starsLevelClearCanvas.childCount];
+        for (int i = 0, j = starsLevelClearCanvasArray.Length; i < j; i++)
+        {
+            starsLevelClearCanvasArray[i] = starsLevelClearCanvas.GetChild(i);
+        }
+        stars = starsLevelClearCanvasArray.Length;
+        for (int i = 0; i < stars; i++)
+        {
+            starsLevelClearCanvasArray[i].gameObject.SetActive(true);
+        }
+    }
+    /// <summary>
     /// Called from the control dialogue with 0, 1 or 2. switchToPlayMode only acts while the state
     /// is isControlSelection.
     /// </summary>
@@ -923,6 +941,10 @@ public class GameControllerScript : MonoBehaviour
         if (currentState == GameState.isWaitForStart)
         {
             StartCoroutine(rcc_CarControllerV3.StartEngineDelayed());
+            if (engineHasStartedPublisher != null)
+            {
+                engineHasStartedPublisher();
+            }
 
             AudioListener.volume = 1.0f;
             // engineButton is the index in controls of the engine button, which is hidden once

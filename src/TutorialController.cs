@@ -56,8 +56,12 @@ public class tutorialController : MonoBehaviour
 		cameraOrbit = FindObjectOfType<bl_CameraOrbit>();
 
 		bullDozerController.bullDozerButtonEventPublisher += bullDozerButtonEventSubsriber;
+		bullDozerControllerWithoutPhysics.bullDozerButtonEventPublisher += bullDozerButtonEventSubsriber;
 		excavatorControllerScript.excavatorButtonEventPublisher += excavatorButtonEventSubsriber;
+		excavatorControllerWithoutPhysics.excavatorButtonEventPublisher += excavatorButtonEventSubsriber;
+		excavatorScrapYardController.excavatorButtonEventPublisher += excavatorButtonEventSubsriber;
 		craneControllerScript.craneButtonEventPublisher += craneButtonEventSubsriber;
+		craneControllerWithoutPhysics.craneButtonEventPublisher += craneButtonEventSubsriber;
 		forkLiftControllerScript.forkLiftButtonEventPublisher += forkLiftButtonEventSubsriber;
 		dumpTruckControllerScript.dumperTruckButtonEventPublisher += dumperTruckButtonEventSubsriber;
 
@@ -283,8 +287,12 @@ public class tutorialController : MonoBehaviour
 	public void mainMenu ()
 	{
 		bullDozerController.bullDozerButtonEventPublisher -= bullDozerButtonEventSubsriber;
+		bullDozerControllerWithoutPhysics.bullDozerButtonEventPublisher -= bullDozerButtonEventSubsriber;
 		excavatorControllerScript.excavatorButtonEventPublisher -= excavatorButtonEventSubsriber;
+		excavatorControllerWithoutPhysics.excavatorButtonEventPublisher -= excavatorButtonEventSubsriber;
+		excavatorScrapYardController.excavatorButtonEventPublisher -= excavatorButtonEventSubsriber;
 		craneControllerScript.craneButtonEventPublisher -= craneButtonEventSubsriber;
+		craneControllerWithoutPhysics.craneButtonEventPublisher -= craneButtonEventSubsriber;
 		forkLiftControllerScript.forkLiftButtonEventPublisher -= forkLiftButtonEventSubsriber;
 		dumpTruckControllerScript.dumperTruckButtonEventPublisher -= dumperTruckButtonEventSubsriber;
 

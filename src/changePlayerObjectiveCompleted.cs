@@ -9,6 +9,13 @@ public class changePlayerObjectiveCompleted : MonoBehaviour
     private void Awake()
     {
         GameControllerScript.engineHasStartedPublisher += activateMinimapObjective;
+        GameControllerScript.deactivateAllDelegatesEventPublisher += delegateUnsubscriber;
+    }
+
+    private void delegateUnsubscriber()
+    {
+        GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
+        GameControllerScript.deactivateAllDelegatesEventPublisher -= delegateUnsubscriber;
     }
 
     private void Start()

@@ -30,6 +30,11 @@ public class excavatorCrushOperation : MonoBehaviour
         vehiclesFuntionalityInstance = FindObjectOfType(typeof(vehiclesFuntionalityControllerScript)) as vehiclesFuntionalityControllerScript;
     }
 
+    void OnLevelWasLoaded(int level)
+    {
+        pilesCollisionCount = 0;
+    }
+
     void deactivateParticleSystem()
     {
         vehiclesFuntionalityInstance.excavatorFunctionalityObjects.excavatorParticleSystem.SetActive(false);

@@ -25,6 +25,13 @@ public class forkLiftOperation : MonoBehaviour
 	void Awake ()
 	{
 		GameControllerScript.engineHasStartedPublisher += activateMinimapObjective;
+		GameControllerScript.deactivateAllDelegatesEventPublisher += delegateUnsubscriber;
+	}
+
+	void delegateUnsubscriber ()
+	{
+		GameControllerScript.engineHasStartedPublisher -= activateMinimapObjective;
+		GameControllerScript.deactivateAllDelegatesEventPublisher -= delegateUnsubscriber;
 	}
 
 	void OnCollisionEnter (Collision other)

@@ -24,8 +24,10 @@ public class LevelFlowTests : Scene
         Assert.Equal(GameControllerScript.GameState.isControlSelection, gc.currentState);
         Assert.True(gc.controlDialogue.activeSelf);
         Assert.True(gc.loadingScreen.activeSelf);
+        Assert.False(gc.bgMusic.isPlaying);
         EngineHost.Run(2f);
         Assert.False(gc.loadingScreen.activeSelf);
+        Assert.True(gc.bgMusic.isPlaying);
     }
 
     [Fact]
@@ -60,6 +62,8 @@ public class LevelFlowTests : Scene
     public void ToggleEngineStartsTheVehicleOnce()
     {
         GameControllerScript gc = Level();
+        changePlayerObjectiveCompleted objective = null;
+        EngineHost.Build(() => objective = Objective());
         gc.selectControls(0);
         gc.playTruckCutsceneAtStart = true;
         gc.toggleEngine();
@@ -71,6 +75,7 @@ public class LevelFlowTests : Scene
         Assert.True(gc.infoPanel.activeSelf);
         Assert.True(gc.firstObjectiveMinimap.GetComponent<bl_MiniMapItem>().enabled);
         Assert.True(gc.heavyTruckCutscene.isPlaying);
+        Assert.True(objective.GetComponent<bl_MiniMapItem>().enabled);
         Assert.Equal(GameControllerScript.GameState.isGamePlay, gc.currentState);
         gc.controls[gc.engineButton].SetActive(true);
         gc.toggleEngine();
@@ -98,10 +103,40 @@ public class LevelFlowTests : Scene
         Assert.True(gc.bgMusic.isPlaying && !gc.bgMusic.loop);
         Assert.True(gc.levelClearDialogue.activeSelf);
         Assert.Equal(GameControllerScript.GameState.isLevelClear, gc.currentState);
+        Assert.Equal(3, gc.starsLevelClearCanvas.childCount);
+        for (int i = 0; i < 3; i++) Assert.True(gc.starsLevelClearCanvas.GetChild(i).gameObject.activeSelf);
         gc.levelClearMenu(5);
         Assert.Contains("https://play.google.com/store/apps/details?id=com.example.constructionsimulator", EngineHost.OpenedUrls);
         gc.levelClearMenu(2);
         EngineHost.Run(2f);
         Assert.Equal(2, Application.loadedLevel);
+    }
+
+    static changePlayerObjectiveCompleted Objective()
+    {
+        var go = new GameObject("Parking Objective");
+        go.AddComponent<bl_MiniMapItem>().enabled = false;
+        return go.AddComponent<changePlayerObjectiveCompleted>();
+    }
+
+    [Fact]
+    public void SceneChangeDetachesTheLevelsListeners()
+    {
+        GameControllerScript gc = Level();
+        EngineHost.Build(() =>
+        {
+            Objective();
+            var spot = new GameObject("Forklift Spot");
+            spot.AddComponent<bl_MiniMapItem>();
+            new GameObject("Forklift Objective").AddComponent<forkLiftOperation>().objectiveSpots = new[] { spot };
+        });
+        gc.pauseElements(1);
+        EngineHost.Run(2f);
+        EngineHost.Step();
+
+        gc = Object.FindObjectOfType<GameControllerScript>();
+        gc.selectControls(0);
+        gc.toggleEngine();
+        Assert.Equal(GameControllerScript.GameState.isGamePlay, gc.currentState);
     }
 }
