@@ -239,13 +239,13 @@ public class excavatorScrapYardController : MonoBehaviour
                 break;
 
             case 3:
-                tempMaterial = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material;
-                toBeChangeWith.mainTexture = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture;
+                tempMaterial = excavatorArm.GetComponent<Renderer>().material;
+                toBeChangeWith.mainTexture = excavatorArm.GetComponent<Renderer>().material.mainTexture;
                 excavatorArm.GetComponent<Renderer>().material = toBeChangeWith;
                 break;
             case 4:
-                tempMaterial = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material;
-                toBeChangeWith.mainTexture = excavatorArm.transform.GetChild(0).GetComponent<Renderer>().material.mainTexture;
+                tempMaterial = excavatorArm.GetComponent<Renderer>().material;
+                toBeChangeWith.mainTexture = excavatorArm.GetComponent<Renderer>().material.mainTexture;
                 excavatorArm.GetComponent<Renderer>().material = toBeChangeWith;
                 break;
 
