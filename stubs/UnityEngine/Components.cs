@@ -98,7 +98,6 @@ namespace UnityEngine
         public Collision(GameObject other) { gameObject = other; }
 
         public GameObject gameObject { get; private set; }
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public class Texture : Object { }

@@ -65,8 +65,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public override string ToString() { return name + " (" + GetType().Name + ")"; }
     }
 
     public class ScriptableObject : Object
