@@ -148,14 +148,6 @@ public class LevelFlowTests : Scene
         return System.Array.ConvertAll(objects, o => o.activeSelf);
     }
 
-    static GameControllerScript Awoken(params int[] numbers)
-    {
-        ExampleScenes.Register(numbers);
-        Application.LoadLevel(ExampleScenes.LevelIndex);
-        EngineHost.Step();
-        return Object.FindObjectOfType<GameControllerScript>();
-    }
-
     [Fact]
     public void SpeedShowsTheCurrentCarsWholeKmH()
     {

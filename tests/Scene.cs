@@ -19,13 +19,21 @@ public abstract class Scene
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType)) f.SetValue(null, null);
     }
 
-    /// <summary>Loads the example's level with these controller numbers and runs its Start.</summary>
-    protected static GameControllerScript Level(params int[] numbers)
+    /// <summary>Loads the example's level with these controller numbers: Awake has run, Start not yet.</summary>
+    protected static GameControllerScript Awoken(params int[] numbers)
     {
         ExampleScenes.Register(numbers);
         Application.LoadLevel(ExampleScenes.LevelIndex);
-        EngineHost.Step(2);
+        EngineHost.Step();
         return UnityEngine.Object.FindObjectOfType<GameControllerScript>();
+    }
+
+    /// <summary>Loads the example's level with these controller numbers and runs its Start.</summary>
+    protected static GameControllerScript Level(params int[] numbers)
+    {
+        GameControllerScript gc = Awoken(numbers);
+        EngineHost.Step();
+        return gc;
     }
 
     /// <summary>The level after control selection and engine start, in gameplay.</summary>
