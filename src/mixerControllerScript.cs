@@ -43,6 +43,7 @@ public class mixerControllerScript : MonoBehaviour
 	{
 		tutorialController.emptyListEventPublisher += mixerIsDeactivatedInTutorialScene;
 		tutorialController.unsubscribeTutorialEventPublisher += delegateUnsubscriber;
+		GameControllerScript.deactivateAllDelegatesEventPublisher += delegateUnsubscriber;
 	}
 
 	// Use this for initialization
@@ -187,6 +188,7 @@ public class mixerControllerScript : MonoBehaviour
 	{
 		tutorialController.emptyListEventPublisher -= mixerIsDeactivatedInTutorialScene;
 		tutorialController.unsubscribeTutorialEventPublisher -= delegateUnsubscriber;
+		GameControllerScript.deactivateAllDelegatesEventPublisher -= delegateUnsubscriber;
 	}
 
 	public void mainMenu ()

@@ -314,4 +314,17 @@ public class TutorialTests : Scene
         t.activateControllerPanel();
         Assert.True(t.controllerListPanel.activeSelf);
     }
+
+    [Fact]
+    public void LeavingALevelWithTheMixerDetachesItFromTheTutorial()
+    {
+        Level(5).levelClearMenu(0);
+        EngineHost.Run(2f);
+        Assert.Equal(ExampleScenes.MenuIndex, Application.loadedLevel);
+        Tutorial();
+        t.controllerSelection(0);
+        t.activateControllerPanel();
+        Assert.True(t.controllerListPanel.activeSelf);
+        Assert.False(t.controllers[0].activeSelf);
+    }
 }
