@@ -89,7 +89,7 @@ public class excavatorScrapYardController : MonoBehaviour
 
                 case 3:
                     Quaternion r6 = excavatorArm.transform.localRotation;
-                    if (r6.x < armDownLimit)
+                    if (r6.x < armUpLimit)
                     {
                         excavatorArm.transform.Rotate((excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }
@@ -97,7 +97,7 @@ public class excavatorScrapYardController : MonoBehaviour
 
                 case 4:
                     Quaternion r7 = excavatorArm.transform.localRotation;
-                    if (r7.x > armUpLimit)
+                    if (r7.x > armDownLimit)
                     {
                         excavatorArm.transform.Rotate(-(excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }

@@ -298,10 +298,8 @@ public class VehicleTests : Scene
         Limit(s, 6, s.claw1, s.clawOpeningLimit, true);
         Assert.All(claws, c => Assert.Equal(s.claw1.transform.localRotation, c.transform.localRotation));
 
-        s.armUpLimit = -0.2f;
-        s.armDownLimit = 0.1f;
-        Limit(s, 3, s.excavatorArm, s.armDownLimit);
-        Limit(s, 4, s.excavatorArm, s.armUpLimit);
+        Limit(s, 3, s.excavatorArm, s.armUpLimit);
+        Limit(s, 4, s.excavatorArm, s.armDownLimit);
         Limit(s, 7, s.excavatorForeArm, s.foreArmCloseLimit);
         Limit(s, 8, s.excavatorForeArm, s.foreArmFarLimit);
         s.startRotating(2);
