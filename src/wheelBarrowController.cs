@@ -28,7 +28,7 @@ public class wheelBarrowController : MonoBehaviour
 			if(rotationValue == 1 && firstTime == true)
 			{
 				player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
-				Quaternion.Euler(20, (temp.y * 100), (temp.z * 100)) , 
+				Quaternion.Euler(20, temp.y, temp.z) , 
 				Time.deltaTime * 5);
 
 				if(player.transform.rotation.eulerAngles.x > 15)
@@ -48,8 +48,8 @@ public class wheelBarrowController : MonoBehaviour
 					player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
 					Quaternion.Euler(20, (xinput * 120), (xinput * 20)) , 
 					Time.deltaTime * 5);
-					temp.y = player.transform.rotation.y;
-					temp.z = player.transform.rotation.z;
+					temp.y = player.transform.rotation.eulerAngles.y;
+					temp.z = player.transform.rotation.eulerAngles.z;
 				}
 				else
 				{
@@ -76,7 +76,7 @@ public class wheelBarrowController : MonoBehaviour
 		else
 		{
 			player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
-				Quaternion.Euler(0, (temp.y * 100), (temp.z * 100)) , 
+				Quaternion.Euler(0, temp.y, temp.z) , 
 				Time.deltaTime * 5);
 			player.GetComponent<Rigidbody>().isKinematic = true;
 			firstTime = true;

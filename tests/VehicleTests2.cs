@@ -306,6 +306,7 @@ public class VehicleTests2 : Scene
         wb.rotationEnd();
         EngineHost.Run(1f);
         Assert.InRange(wb.player.transform.eulerAngles.x, 0f, 0.5f);
+        Assert.InRange(wb.player.transform.eulerAngles.y, 59f, 60.1f);
     }
 
     [Theory]
