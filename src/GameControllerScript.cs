@@ -182,7 +182,7 @@ public class GameControllerScript : MonoBehaviour
             PlayerPrefs.SetInt("Pause", 0);
             PlayerPrefs.SetInt("GameOver", 0);
             PlayerPrefs.SetInt("LevelClear", 0);
-            if (PlayerPrefs.GetString("Sound") == "FALSE")
+            if (PlayerPrefs.GetInt("Sound") == 0)
             {
                 AudioListener.volume = 0.0f;
             }
@@ -353,6 +353,8 @@ public class GameControllerScript : MonoBehaviour
 
             pauseDialogue.SetActive(true);
             currentState = GameState.isPause;
+            // Stops vehicles, physics and timers until resume (or leaving the level) sets it back to 1.
+            Time.timeScale = 0;
 
             foreach (GameObject control in controls)
             {
@@ -459,11 +461,13 @@ public class GameControllerScript : MonoBehaviour
             case 0://Button Level Select
                 Load_Level(0);
                 AudioListener.volume = 1.0f;
+                Time.timeScale = 1;
                 break;
             case 1://Restart Level
 
                 Load_Level(Application.loadedLevel);
                 AudioListener.volume = 1.0f;
+                Time.timeScale = 1;
                 miniMapObject.SetActive(false);
                 break;
             case 2://Resume Level
@@ -551,7 +555,11 @@ public class GameControllerScript : MonoBehaviour
             case 4:
                 // Cycles 0 to 1 to 2 to 0, e.g. 2 goes back to 0 with both accelerometer and
                 // steering wheel off. This needs rcc_CarControllerV3 to be set, which instPlayer
-                // does not do for number 5.
+                // does not do for number 5, so a level that starts with number 5 keeps its mode.
+                if (rcc_CarControllerV3 == null)
+                {
+                    break;
+                }
                 switch (typeOfControl)
                 {
                     case 0:
@@ -947,6 +955,11 @@ public class GameControllerScript : MonoBehaviour
             }
 
             AudioListener.volume = 1.0f;
+            // As on resume, the Sound preference can bring it back to 0.
+            if (PlayerPrefs.GetInt("Sound") == 0)
+            {
+                AudioListener.volume = 0.0f;
+            }
             // engineButton is the index in controls of the engine button, which is hidden once
             // used.
             controls[engineButton].SetActive(false);
@@ -1224,19 +1237,26 @@ public class GameControllerScript : MonoBehaviour
                 }
                 mixerSteeringWheel.SetActive(false);
 
-                rcc_CarControllerV3.canControl = false;
-                rcc_CarControllerV3.speed = 0;
-                playerRef.GetComponent<RCC_CarControllerV3>().enabled = false;
+                // As above, number 5 has no rcc_CarControllerV3 of its own to switch off.
+                if (controllersNumbers[controllerCounter - 1] != 5)
+                {
+                    rcc_CarControllerV3.canControl = false;
+                    rcc_CarControllerV3.speed = 0;
+                    playerRef.GetComponent<RCC_CarControllerV3>().enabled = false;
+                }
 
-                if (controllersNumbers[controllerCounter - 1] == 5)
+                if (controllersNumbers[controllerCounter - 1] != 7 && controllersNumbers[controllerCounter - 1] != 8)
                 {
-                    controllersScripts[controllersNumbers[controllerCounter - 1]].GetComponent<mixerControllerScript>().enabled = false;
+                    if (controllersNumbers[controllerCounter - 1] == 5)
+                    {
+                        controllersScripts[controllersNumbers[controllerCounter - 1]].GetComponent<mixerControllerScript>().enabled = false;
+                    }
+                    else
+                    {
+                        controllersScripts[controllersNumbers[controllerCounter - 1]].SetActive(false);
+                    }
+                    controllerPanels[controllersNumbers[controllerCounter - 1]].SetActive(false);
                 }
-                else
-                {
-                    controllersScripts[controllersNumbers[controllerCounter - 1]].SetActive(false);
-                }
-                controllerPanels[controllersNumbers[controllerCounter - 1]].SetActive(false);
                 playerRef.GetComponent<Rigidbody>().isKinematic = true;
 
                 playerRef = controllers[controllersNumbers[controllerCounter]];
@@ -1267,8 +1287,11 @@ public class GameControllerScript : MonoBehaviour
                 rcc_CarControllerV3.canControl = false;
                 rcc_CarControllerV3.speed = 0;
                 playerRef.GetComponent<RCC_CarControllerV3>().enabled = false;
-                controllerPanels[controllersNumbers[controllerCounter - 1]].SetActive(false);
-                controllersScripts[controllersNumbers[controllerCounter - 1]].SetActive(false);
+                if (controllersNumbers[controllerCounter - 1] != 7 && controllersNumbers[controllerCounter - 1] != 8)
+                {
+                    controllerPanels[controllersNumbers[controllerCounter - 1]].SetActive(false);
+                    controllersScripts[controllersNumbers[controllerCounter - 1]].SetActive(false);
+                }
 
                 playerRef = controllers[controllersNumbers[controllerCounter]];
                 playerRef.tag = "Player";
@@ -1379,6 +1402,10 @@ public class GameControllerScript : MonoBehaviour
             if (vehicleNumber == 2)
             {
                 cameraButton.SetActive(false);
+            }
+            else
+            {
+                cameraButton.SetActive(true);
             }
             playerRef = controllers[vehicleNumber];
             playerRef.tag = "Player";

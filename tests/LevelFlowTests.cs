@@ -36,12 +36,34 @@ public class LevelFlowTests : Scene
     [Fact]
     public void MixerFirstGoesStraightToGameplay()
     {
-        GameControllerScript gc = Level(5, 0);
+        GameControllerScript gc = Level(5, 2);
 
         Assert.Equal(GameControllerScript.GameState.isGamePlay, gc.currentState);
         Assert.False(gc.controlDialogue.activeSelf);
         Assert.True(gc.infoPanel.activeSelf);
         Assert.True(gc.mixerAndWheelBarrowCamera.activeSelf);
+        // No car controller yet: the steering button and the hand-over leave it alone.
+        gc.pauseGame();
+        gc.pauseElements(4);
+        gc.pauseElements(2);
+        gc.changingPlayer();
+        Assert.Same(gc.controllers[2], gc.playerRef);
+        Assert.True(gc.controllers[2].GetComponent<RCC_CarControllerV3>().enabled);
+    }
+
+    [Fact]
+    public void HandOverSkipsThePanelsAndScriptsThatNumbers7And8Lack()
+    {
+        GameControllerScript gc = Awoken(7, 5, 8, 2);
+        gc.controllerPanels[7] = gc.controllersScripts[7] = gc.controllerPanels[8] = gc.controllersScripts[8] = null;
+        EngineHost.Step();
+        gc.selectControls(0);
+        gc.toggleEngine();
+        gc.changingPlayer();
+        Assert.Same(gc.controllers[5], gc.playerRef);
+        gc.changingPlayer();
+        gc.changingPlayer();
+        Assert.Same(gc.controllers[2], gc.playerRef);
     }
 
     [Theory]
@@ -72,6 +94,7 @@ public class LevelFlowTests : Scene
         gc.toggleEngine();
         EngineHost.Run(1.1f);
 
+        Assert.Equal(0f, AudioListener.volume); // the Sound preference is off (0)
         Assert.True(gc.playerRef.GetComponent<RCC_CarControllerV3>().engineRunning);
         Assert.False(gc.controls[gc.engineButton].activeSelf);
         Assert.True(gc.controllerPanels[0].activeSelf);
@@ -167,6 +190,7 @@ public class LevelFlowTests : Scene
         gc.changingPlayer();
         gc.pauseGame();
 
+        Assert.Equal(0f, Time.timeScale);
         Assert.Equal(1, gc.adcaller.pauseAdCount);
         Assert.True(gc.pauseDialogue.activeSelf);
         Assert.Equal(new[] { false, false, false, false, false, false, true, false, false }, Shown(gc.controllerImagesPauseMenu));
@@ -277,8 +301,10 @@ public class LevelFlowTests : Scene
         GameControllerScript.deactivateAllDelegatesEventPublisher += () => detached = true;
         gc._LoadingEvent.RegisterListener(() => loading = true);
         EngineHost.Run(2f);
+        gc.pauseGame();
         gc.pauseElements(0);
 
+        Assert.Equal(1f, Time.timeScale);
         Assert.True(detached && loading);
         Assert.True(gc.loadingScreen.activeSelf);
         Assert.Equal(1f, AudioListener.volume);
