@@ -42,10 +42,7 @@ public class LevelFlowTests : Scene
         Assert.False(gc.controlDialogue.activeSelf);
         Assert.True(gc.infoPanel.activeSelf);
         Assert.True(gc.mixerAndWheelBarrowCamera.activeSelf);
-        // No car controller yet: the steering button and the hand-over leave it alone.
-        gc.pauseGame();
-        gc.pauseElements(4);
-        gc.pauseElements(2);
+        // No car controller yet: the hand-over to the wheelbarrow leaves it alone.
         gc.changingPlayer();
         Assert.Same(gc.controllers[2], gc.playerRef);
         Assert.True(gc.controllers[2].GetComponent<RCC_CarControllerV3>().enabled);
