@@ -59,7 +59,7 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for ( int element = 0 , p = miniMapToBeActivated.Length ; element < p; element++)
 			{
-				if (((GameObject)miniMapToBeActivated[element]) != null)
+				if (miniMapToBeActivated[element] != null)
 				{
 					miniMapToBeActivated[element].GetComponent<bl_MiniMapItem>().enabled = true;
 				}
@@ -67,7 +67,7 @@ public class taskSkipController : MonoBehaviour {
 
 			for ( int element = 0 , p = miniMapToBeDeactivated.Length ; element < p; element++)
 			{
-				if(((GameObject)miniMapToBeDeactivated[element]) != null)
+				if(miniMapToBeDeactivated[element] != null)
 				{
 					miniMapToBeDeactivated[element].GetComponent<bl_MiniMapItem>().HideItem();
 				}
@@ -78,7 +78,7 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for ( int element = 0 , p = objectiveObjectToBeActivated.Length ; element < p; element++)
 			{
-				if (((GameObject)objectiveObjectToBeActivated[element]) != null)
+				if (objectiveObjectToBeActivated[element] != null)
 				{
 					objectiveObjectToBeActivated[element].SetActive(true);
 				}
@@ -86,7 +86,7 @@ public class taskSkipController : MonoBehaviour {
 
 			for ( int element = 0 , p = objectiveObjectToBeDeactivated.Length ; element < p; element++)
 			{
-				if(((GameObject)objectiveObjectToBeDeactivated[element]) != null)
+				if(objectiveObjectToBeDeactivated[element] != null)
 				{
 					objectiveObjectToBeDeactivated[element].SetActive(false);
 				}
@@ -103,7 +103,7 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for ( int element = 0 , p = objectsToBeActivated.Length ; element < p; element++)
 			{
-				if (((GameObject)objectsToBeActivated[element]) != null)
+				if (objectsToBeActivated[element] != null)
 				{
 					objectsToBeActivated[element].SetActive(true);
 				}
@@ -116,7 +116,7 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for ( int element = 0 , p = objectsToBeDeactivated.Length ; element < p; element++)
 			{
-				if (((GameObject)objectsToBeDeactivated[element]) != null)
+				if (objectsToBeDeactivated[element] != null)
 				{
 					objectsToBeDeactivated[element].SetActive(false);
 				}
@@ -127,8 +127,8 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for (int element = 0, p =  vehiclesWhosePositionToBeChanged.Length; element < p; element++ )
 			{
-				if(((Transform)vehiclesWhosePositionToBeChanged[element]) != null && 
-					((Transform)vehiclesWhosePositionToBeChangedWith[element]) != null)
+				if(vehiclesWhosePositionToBeChanged[element] != null && 
+					vehiclesWhosePositionToBeChangedWith[element] != null)
 				{
 					vehiclesWhosePositionToBeChanged[element].position = vehiclesWhosePositionToBeChangedWith[element].position;
 					vehiclesWhosePositionToBeChanged[element].rotation = vehiclesWhosePositionToBeChangedWith[element].rotation;
@@ -140,8 +140,8 @@ public class taskSkipController : MonoBehaviour {
 		{
 			for(int element = 0, p = objectsWhosePositionToBeChanged.Length;element < p; element++)
 			{
-				if(((Transform)objectsWhosePositionToBeChanged[element]) != null &&
-					((Transform)objectsWhosePositionToBeChangedWith[element]) != null)
+				if(objectsWhosePositionToBeChanged[element] != null &&
+					objectsWhosePositionToBeChangedWith[element] != null)
 				{
 					objectsWhosePositionToBeChanged[element].position = objectsWhosePositionToBeChangedWith[element].position;
 					objectsWhosePositionToBeChanged[element].rotation = objectsWhosePositionToBeChangedWith[element].rotation;
