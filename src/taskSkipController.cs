@@ -157,12 +157,12 @@ public class taskSkipController : MonoBehaviour {
 
 		if(willWheelBarrowBeUsed)
 		{
-			Invoke("bullshit",1f);
+			Invoke("startWheelBarrowOperation",1f);
 		}
 		Invoke("deactivatePanel",3f);
 	}
 
-	void bullshit()
+	void startWheelBarrowOperation()
 	{
 		vehicleFuntionalityManager.wheelBarrowStartOperation();
 	}
