@@ -83,16 +83,14 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour
                     break;
 
                 case 3:
-                    Quaternion r6 = excavatorArm.transform.localRotation;
-                    if (r6.x < armUpLimit)
+                    if (excavatorArm.transform.localRotation.x < armUpLimit)
                     {
                         excavatorArm.transform.Rotate((excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }
                     break;
 
                 case 4:
-                    Quaternion r7 = excavatorArm.transform.localRotation;
-                    if (r7.x > armDownLimit)
+                    if (excavatorArm.transform.localRotation.x > armDownLimit)
                     {
                         excavatorArm.transform.Rotate(-(excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }
@@ -102,8 +100,7 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour
 
                 case 5:
 
-                    Quaternion r2 = excavatorBucket.transform.localRotation;
-                    if (r2.x <= bucketUpLimit)
+                    if (excavatorBucket.transform.localRotation.x <= bucketUpLimit)
                     {
 
                         excavatorBucket.transform.Rotate(excavatorBucketTorqueValue * Time.deltaTime, 0, 0);
@@ -111,16 +108,13 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour
                     break;
 
                 case 6:
-                    Quaternion r3 = excavatorBucket.transform.localRotation;
-                    if (r3.x >= bucketDownLimit)
+                    if (excavatorBucket.transform.localRotation.x >= bucketDownLimit)
                     {
 
                         excavatorBucket.transform.Rotate(-excavatorBucketTorqueValue * Time.deltaTime, 0, 0);
                     }
 
-                    Vector3 r4 = excavatorBucket.transform.localEulerAngles;
-
-                    if (r4.x > 180f)
+                    if (excavatorBucket.transform.localEulerAngles.x > 180f)
                     {
                         print("bucket angle is greater than 180 ");
 
@@ -146,16 +140,13 @@ public class excavatorControllerWithoutPhysics : MonoBehaviour
 
                 case 7:
 
-                    Quaternion r = excavatorForeArm.transform.localRotation;
-
-                    if (r.x < foreArmCloseLimit)
+                    if (excavatorForeArm.transform.localRotation.x < foreArmCloseLimit)
                     {
                         excavatorForeArm.transform.Rotate((excavatorForeArmTorqueValue * Time.deltaTime), 0, 0);
                     }
                     break;
                 case 8:
-                    Quaternion r5 = excavatorForeArm.transform.localRotation;
-                    if (r5.x > foreArmFarLimit)
+                    if (excavatorForeArm.transform.localRotation.x > foreArmFarLimit)
                     {
                         excavatorForeArm.transform.Rotate((-excavatorForeArmTorqueValue * Time.deltaTime), 0, 0);
                     }

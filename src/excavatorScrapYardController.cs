@@ -88,16 +88,14 @@ public class excavatorScrapYardController : MonoBehaviour
                     break;
 
                 case 3:
-                    Quaternion r6 = excavatorArm.transform.localRotation;
-                    if (r6.x < armUpLimit)
+                    if (excavatorArm.transform.localRotation.x < armUpLimit)
                     {
                         excavatorArm.transform.Rotate((excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }
                     break;
 
                 case 4:
-                    Quaternion r7 = excavatorArm.transform.localRotation;
-                    if (r7.x > armDownLimit)
+                    if (excavatorArm.transform.localRotation.x > armDownLimit)
                     {
                         excavatorArm.transform.Rotate(-(excavatorArmTorqueValue * Time.deltaTime), 0, 0);
                     }
@@ -107,8 +105,7 @@ public class excavatorScrapYardController : MonoBehaviour
 
                 case 5:
 
-                    Quaternion r2 = claw1.transform.localRotation;
-                    if (r2.y < clawClosingLimit)
+                    if (claw1.transform.localRotation.y < clawClosingLimit)
                     {
 
                         claw1.transform.Rotate(0, (excavatorClawTorqueValue * Time.deltaTime), 0);
@@ -120,8 +117,7 @@ public class excavatorScrapYardController : MonoBehaviour
                     break;
 
                 case 6:
-                    Quaternion r3 = claw1.transform.localRotation;
-                    if (r3.y > clawOpeningLimit)
+                    if (claw1.transform.localRotation.y > clawOpeningLimit)
                     {
 
                         claw1.transform.Rotate(0, -(excavatorClawTorqueValue * Time.deltaTime), 0);
@@ -137,16 +133,13 @@ public class excavatorScrapYardController : MonoBehaviour
 
                 case 7:
 
-                    Quaternion r = excavatorForeArm.transform.localRotation;
-
-                    if (r.x < foreArmCloseLimit)
+                    if (excavatorForeArm.transform.localRotation.x < foreArmCloseLimit)
                     {
                         excavatorForeArm.transform.Rotate((excavatorForeArmTorqueValue * Time.deltaTime), 0, 0);
                     }
                     break;
                 case 8:
-                    Quaternion r5 = excavatorForeArm.transform.localRotation;
-                    if (r5.x > foreArmFarLimit)
+                    if (excavatorForeArm.transform.localRotation.x > foreArmFarLimit)
                     {
                         excavatorForeArm.transform.Rotate((-excavatorForeArmTorqueValue * Time.deltaTime), 0, 0);
                     }
