@@ -681,8 +681,6 @@ public class GameControllerScript : MonoBehaviour
 
             PlayerPrefs.SetInt("Score", PlayerPrefs.GetInt("Score"));
 
-        RCC_CarControllerV3 _car = playerRef.GetComponent<RCC_CarControllerV3>();
-
         bgMusic.clip = null;
         foreach (GameObject control in controls)
         {
@@ -784,8 +782,6 @@ public class GameControllerScript : MonoBehaviour
         Invoke("starsCalculate", 0.0f);
         PlayerPrefs.SetInt("LevelClear", 1);
         currentState = GameState.isLevelClear;
-
-        RCC_CarControllerV3 _car = playerRef.GetComponent<RCC_CarControllerV3>();
 
         // The winning clip plays once in place of the background music.
         bgMusic.clip = winningSound;
