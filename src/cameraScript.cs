@@ -3,7 +3,7 @@ using UnityEngine;
 public class cameraScript : MonoBehaviour
 {
     public GameObject player;
-    private Vector3 checking;
+    private Vector3 followPosition;
     public float x;
     public float y;
     public float z;
@@ -14,12 +14,12 @@ public class cameraScript : MonoBehaviour
 
     private void Update()
     {
-        checking = new Vector3();
-        checking.z = player.transform.position.z - z;
-        checking.x = player.transform.position.x - x;
-        checking.y = player.transform.position.y + y;
+        followPosition = new Vector3();
+        followPosition.z = player.transform.position.z - z;
+        followPosition.x = player.transform.position.x - x;
+        followPosition.y = player.transform.position.y + y;
 
 
-        transform.position = checking;
+        transform.position = followPosition;
     }
 }

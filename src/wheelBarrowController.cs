@@ -17,7 +17,7 @@ public class wheelBarrowController : MonoBehaviour
 	int rotationValue;
 	int movementValue;
 
-	Vector3 temp;
+	Vector3 steeredEulerAngles;
 	
 	// Update is called once per frame
 	void Update ()
@@ -28,7 +28,7 @@ public class wheelBarrowController : MonoBehaviour
 			if(rotationValue == 1 && firstTime == true)
 			{
 				player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
-				Quaternion.Euler(20, temp.y, temp.z) , 
+				Quaternion.Euler(20, steeredEulerAngles.y, steeredEulerAngles.z) , 
 				Time.deltaTime * 5);
 
 				if(player.transform.rotation.eulerAngles.x > 15)
@@ -48,8 +48,8 @@ public class wheelBarrowController : MonoBehaviour
 					player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
 					Quaternion.Euler(20, (xinput * 120), (xinput * 20)) , 
 					Time.deltaTime * 5);
-					temp.y = player.transform.rotation.eulerAngles.y;
-					temp.z = player.transform.rotation.eulerAngles.z;
+					steeredEulerAngles.y = player.transform.rotation.eulerAngles.y;
+					steeredEulerAngles.z = player.transform.rotation.eulerAngles.z;
 				}
 				else
 				{
@@ -76,7 +76,7 @@ public class wheelBarrowController : MonoBehaviour
 		else
 		{
 			player.GetComponent<Rigidbody>().rotation = Quaternion.Lerp(player.transform.rotation, 
-				Quaternion.Euler(0, temp.y, temp.z) , 
+				Quaternion.Euler(0, steeredEulerAngles.y, steeredEulerAngles.z) , 
 				Time.deltaTime * 5);
 			player.GetComponent<Rigidbody>().isKinematic = true;
 			firstTime = true;

@@ -10,11 +10,11 @@ public class wheelBarrowControllerRCC : MonoBehaviour {
     /// 0 before any press, 1 while held, 2 after release; the delayed callbacks check it, so a new
     /// press stops them from freezing the player.
     /// </summary>
-    int value = 0;
+    int buttonState = 0;
 
 	public void rotationStart () 
     {
-        value = 1;
+        buttonState = 1;
         player.GetComponent<Rigidbody>().isKinematic = false;
         for (int i = 0, j = rccCanvasButtons.Length; i < j; i++)
         {
@@ -25,9 +25,9 @@ public class wheelBarrowControllerRCC : MonoBehaviour {
 
     public void rotationEnd () {
         // Only a release that follows a press acts, so repeated releases don't restart the timers.
-        if (value == 1)
+        if (buttonState == 1)
         {
-            value = 2;
+            buttonState = 2;
             for (int i = 0, j = rccCanvasButtons.Length; i < j; i++)
             {
                 rccCanvasButtons[i].SetActive(false);
@@ -39,7 +39,7 @@ public class wheelBarrowControllerRCC : MonoBehaviour {
 
     void makeWheelBarrowKinematic()
     {
-        if (value == 2)
+        if (buttonState == 2)
         {
             player.GetComponent<Rigidbody>().drag = 5f;
             Invoke("reverseKinematic", 2f);
@@ -47,9 +47,9 @@ public class wheelBarrowControllerRCC : MonoBehaviour {
     }
     void reverseKinematic()
     {
-        // If the buttons were pressed again during the delays, value is 1 and only the drag is
-        // restored.
-        if (value == 2)
+        // If the buttons were pressed again during the delays, buttonState is 1 and only the drag
+        // is restored.
+        if (buttonState == 2)
         {
             player.GetComponent<Rigidbody>().drag = 0.05f;
             player.GetComponent<Rigidbody>().isKinematic = true;
@@ -64,7 +64,7 @@ public class wheelBarrowControllerRCC : MonoBehaviour {
     {
         // Targets 8 degrees but stops at 7, since Lerp only nears its target; releasing the
         // buttons also ends the loop.
-        while (body.transform.localEulerAngles.x < 7f && value == 1)
+        while (body.transform.localEulerAngles.x < 7f && buttonState == 1)
         {
             print("over here");
             body.transform.localRotation = Quaternion.Lerp(body.transform.localRotation, Quaternion.Euler(8f, 0f, 0f), Time.deltaTime * 3f);
