@@ -112,7 +112,7 @@ public class forkLiftControllerScript : MonoBehaviour
 		}
 		if (collisionValue == 1) {
 			if (forkLifter.transform.localPosition.y > objectToLiftFixedJointRemoveHeight && objectToLift.GetComponent<FixedJoint> () == null) {
-				if (objectToLift.transform.localPosition.y > 3f) {
+				if (objectToLift.transform.localPosition.y > objectToLiftfixedJointAttachedHeight) {
 					objectToLift.GetComponent <Rigidbody> ().constraints = RigidbodyConstraints.None;
 					objectToLift.GetComponent <Rigidbody> ().useGravity = false;
 					objectToLift.gameObject.AddComponent<FixedJoint> ();
