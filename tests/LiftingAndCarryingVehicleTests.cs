@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class VehicleTests2 : Scene
+public class LiftingAndCarryingVehicleTests : Scene
 {
     static GameObject Part(string name, Transform parent)
     {
