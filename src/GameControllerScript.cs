@@ -57,7 +57,7 @@ public class GameControllerScript : MonoBehaviour
 
 
 
-    private int typeOfControl;//0 for keypad //1 for buttons
+    private int typeOfControl;//0 buttons, 1 steering wheel, 2 accelerometer
 
     [Header(" -------- Sound/Music --------- ")]
 
